@@ -1,0 +1,9 @@
+namespace MobiServer.Devices.DataBase
+{
+	class DataBase
+	{
+		public DataBase()
+		{
+		}
+	}
+}
