@@ -26,8 +26,8 @@ namespace MobiServer
             // 
             // serialPort1
             // 
-            this.serialPort1.DiscardNull = true;
             this.serialPort1.PortName = "COM4";
+            this.serialPort1.ReadTimeout = 5000;
             // 
             // serverControl
             // 

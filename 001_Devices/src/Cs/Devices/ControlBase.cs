@@ -5,7 +5,7 @@ namespace MobiServer.Devices
 {
     public class ControlBase : UserControl
     {
-        protected const string SETTING_DIR = "setting"; 
+        public const string SETTING_DIR = "setting"; 
 
         private System.ComponentModel.IContainer components = null;
         public System.Windows.Forms.GroupBox groupBox1;
@@ -14,8 +14,8 @@ namespace MobiServer.Devices
         public event WriteHandler serverWriteHandler;
         public event MessageHandler messageHandler;
 
-        public TCPServer.TCPServer serverControl;
-        public Message.Message messageControl;
+        public TCPServer serverControl;
+        public Message messageControl;
 
         private string label = "";
         private string device = "";
@@ -28,7 +28,7 @@ namespace MobiServer.Devices
             this.groupBox1.Text = label; 
         }
 
-        public ControlBase(string device, string label, TCPServer.TCPServer server, Message.Message message)
+        public ControlBase(string device, string label, TCPServer server, Message message)
         {
             InitializeComponent();
 

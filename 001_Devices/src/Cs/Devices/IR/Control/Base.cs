@@ -123,6 +123,7 @@ namespace MobiServer.Devices.IR.Control
                                 {
                                     Data.Base d = (Data.Base)irDataHolder[cmd];
                                     d.State = "Out";
+                                    d.Port = (int)this.numericUpDownPort.Value;
                                     this.SendIRData(d);
                                 }
                             }
@@ -290,7 +291,7 @@ namespace MobiServer.Devices.IR.Control
             {
                 if (!irDataHolder.Contains(text))
                 {
-                    Data.Base irData = new Data.Base(this.category, this.product, text);
+                    Data.Base irData = new Data.Base("Out", this.category, this.product, text);
                     comboBoxCommand.Items.Add(text);
                     this.irDataHolder.Add(text, irData);
                     this.comboBoxCommand.SelectedItem = text;
@@ -320,7 +321,7 @@ namespace MobiServer.Devices.IR.Control
                     comboBoxCommand.SelectedIndex = 0;
                     this.DeleteCommandFile(text);
                     
-                    Data.Base irData = new Data.Base(category, product, text);
+                    Data.Base irData = new Data.Base("Out", category, product, text);
                     comboBoxCommand.Items.Add(text);
                     this.irDataHolder.Add(text, irData);
 
@@ -339,7 +340,7 @@ namespace MobiServer.Devices.IR.Control
         private bool DeleteCommandFile(string command)
         {
             string datadir = this.GetDataDirectory();
-            string path = string.Format("{0}\\{1}_{2}.dat",datadir,DATA_FILE_HEADER,command);
+            string path = Path.Combine(datadir, string.Format("{0}_{1}.dat",DATA_FILE_HEADER,command));
             if(File.Exists(path))
             {
                 File.Delete(path);
@@ -389,12 +390,12 @@ namespace MobiServer.Devices.IR.Control
 
         private string GetDataDirectory()
         {
-            string path = DATA_DIR + "\\" + string.Format("{0}_{1}",this.category,this.product);
+            string path = Path.Combine(DATA_DIR, string.Format("{0}_{1}",this.category,this.product));
             return path;
         }
         private string GetSettingFile()
         {
-            string path = SETTING_DIR + "\\" + string.Format("{0}_{1}_{2}.txt", SETTING_COMMAND_HEADER, this.category, this.product);
+            string path = Path.Combine(SETTING_DIR, string.Format("{0}_{1}_{2}.txt", SETTING_COMMAND_HEADER, this.category, this.product));
             return path;
         }
 
@@ -464,7 +465,7 @@ namespace MobiServer.Devices.IR.Control
             }
 
             /// one file is defined for each command of IRcontrol
-            string file = string.Format("{0}\\{1}_{2}.dat", dirpath, DATA_FILE_HEADER, irData.Command);
+            string file = Path.Combine(dirpath, string.Format("{0}_{1}.dat", DATA_FILE_HEADER, irData.Command));
 
             if (irData.IRBytes != null)
             {
