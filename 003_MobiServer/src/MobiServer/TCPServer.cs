@@ -242,9 +242,8 @@ namespace MobiServer
             this.groupBox1.Controls.Add(this.buttonStart);
             this.groupBox1.Controls.Add(this.labelState);
             this.groupBox1.Controls.Add(this.listBoxClient);
-            this.groupBox1.Location = new System.Drawing.Point(3, 3);
+            this.groupBox1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.groupBox1.Name = "groupBox1";
-            this.groupBox1.Size = new System.Drawing.Size(321, 104);
             this.groupBox1.TabIndex = 0;
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "TCPServer";
@@ -301,10 +300,13 @@ namespace MobiServer
             // 
             // listBoxClient
             // 
+            this.listBoxClient.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
             this.listBoxClient.ItemHeight = 12;
             this.listBoxClient.Location = new System.Drawing.Point(8, 43);
             this.listBoxClient.Name = "listBoxClient";
-            this.listBoxClient.Size = new System.Drawing.Size(307, 52);
+            this.listBoxClient.Size = new System.Drawing.Size(314, 61);
             this.listBoxClient.TabIndex = 4;
             // 
             // TCPServer
