@@ -137,6 +137,7 @@ namespace MobiServer.Tests
                 Assert.Contains("Power", box.Items.Cast<string>());
                 Harness.Key(h.IR("TV:SONY"), "Power", Keys.Delete);
                 Assert.False(File.Exists(file));
+                Assert.DoesNotContain("Power", box.Items.Cast<string>());
                 Assert.Contains("コマンド: Powerを削除しました．", h.Log);
             }
         }

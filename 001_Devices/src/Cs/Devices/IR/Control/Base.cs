@@ -320,10 +320,6 @@ namespace MobiServer.Devices.IR.Control
                     comboBoxCommand.Items.Remove(text);
                     comboBoxCommand.SelectedIndex = 0;
                     this.DeleteCommandFile(text);
-                    
-                    Data.Base irData = new Data.Base("Out", category, product, text);
-                    comboBoxCommand.Items.Add(text);
-                    this.irDataHolder.Add(text, irData);
 
                     this.PrintMessage(STR_DELETE_COMMAND,text);
                     return true;
