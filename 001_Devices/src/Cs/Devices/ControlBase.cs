@@ -57,7 +57,7 @@ namespace MobiServer.Devices
 
             if (this.messageHandler != null)
             {
-                this.messageHandler((object)this, mes);
+                this.messageHandler(this, mes);
             }
         }
 
@@ -73,7 +73,7 @@ namespace MobiServer.Devices
 
             if (this.messageHandler != null)
             {
-                this.messageHandler((object)this, mes);
+                this.messageHandler(this, mes);
             }
         }
 
@@ -88,7 +88,7 @@ namespace MobiServer.Devices
             MessageEventArgs mes = new MessageEventArgs(m, States.Debug);   
             if (this.messageHandler != null)
             {
-                this.messageHandler((object)this, mes);
+                this.messageHandler(this, mes);
             }
         }
 
@@ -121,7 +121,7 @@ namespace MobiServer.Devices
 
             if (this.serverWriteHandler != null)
             {
-                this.serverWriteHandler((object)this, e);
+                this.serverWriteHandler(this, e);
             }
         }
 

@@ -111,10 +111,10 @@ namespace MobiServer.Devices.IR.Control
                                 /// コマンド，状態，ポートの表示
                                 comboBoxCommand.SelectedItem = irData.Command;
 
-                                if ((int)irData.Port >= this.numericUpDownPort.Minimum &&
-                                    (int)irData.Port <= this.numericUpDownPort.Maximum)
+                                if (irData.Port >= this.numericUpDownPort.Minimum &&
+                                    irData.Port <= this.numericUpDownPort.Maximum)
                                 {
-                                   this.numericUpDownPort.Value = (int)irData.Port;
+                                   this.numericUpDownPort.Value = irData.Port;
                                 }
                                 
                                 /// コマンド送信     
@@ -187,7 +187,7 @@ namespace MobiServer.Devices.IR.Control
             IREventArgs d = new IREventArgs(irData);
             if(irReceiveHandler != null)
             {
-                irReceiveHandler((object)this, d);
+                irReceiveHandler(this, d);
             }
          }
 
@@ -215,7 +215,7 @@ namespace MobiServer.Devices.IR.Control
             IREventArgs d = new IREventArgs(irData);
             if (irSendHandler != null)
             {
-                irSendHandler((object)this, d);
+                irSendHandler(this, d);
             }
         }
 
@@ -273,7 +273,7 @@ namespace MobiServer.Devices.IR.Control
             {
                 return null;
             }
-            string s = (string)comboBoxCommand.SelectedItem.ToString();
+            string s = comboBoxCommand.SelectedItem.ToString();
             if (!irDataHolder.Contains(s))
             {
                 return null;
@@ -416,7 +416,7 @@ namespace MobiServer.Devices.IR.Control
                 Match mat = Regex.Match(filename,String.Format("^{0}_(.+)",DATA_FILE_HEADER));
                 if( mat.Success )
                 {
-                    string command = (string)mat.Groups[1].ToString();
+                    string command = mat.Groups[1].ToString();
                     byte[] bytes = null;
                     try
                     {
@@ -492,8 +492,8 @@ namespace MobiServer.Devices.IR.Control
                 Match mat = Regex.Match(filename, String.Format("^{0}_(.+)_(.+)",SETTING_COMMAND_HEADER));
                 if (mat.Success)
                 {
-                    string category = (string)mat.Groups[1].ToString();
-                    string product = (string)mat.Groups[2].ToString();
+                    string category = mat.Groups[1].ToString();
+                    string product = mat.Groups[2].ToString();
                     Base ctrl = new Base(category, product,1);
                     if(ctrl.GetEnabled())
                     {
