@@ -421,7 +421,7 @@ namespace MobiServer.Devices.IR.Control
                     try
                     {
                         bytes = File.ReadAllBytes(file);
-                        if (bytes.Length != 240)
+                        if (bytes.Length != Data.Base.DATA_LENGTH)
                         {
                             bytes = null;
                         }
