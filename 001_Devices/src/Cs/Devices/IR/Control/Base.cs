@@ -165,15 +165,11 @@ namespace MobiServer.Devices.IR.Control
              switch(state)
              {
                  case "Attach":
-                     Data.Base irData = new Data.Base(state, category, product);
-                     string[] args = irData.ToArray();
-                     this.CreateServerWriteEvent(args);
+                     this.CreateServerWriteEvent(new Data.Base(state, category, product).ToArray());
                      break;
 
                  case "Dettach":
-                     Data.Base irData2 = new Data.Base(state, category, product);
-                     string[] args2 = irData2.ToArray();
-                     this.CreateServerWriteEvent(args2);
+                     this.CreateServerWriteEvent(new Data.Base(state, category, product).ToArray());
                      break;
              }
         }
@@ -386,13 +382,11 @@ namespace MobiServer.Devices.IR.Control
 
         private string GetDataDirectory()
         {
-            string path = Path.Combine(DATA_DIR, string.Format("{0}_{1}",this.category,this.product));
-            return path;
+            return Path.Combine(DATA_DIR, string.Format("{0}_{1}",this.category,this.product));
         }
         private string GetSettingFile()
         {
-            string path = Path.Combine(SETTING_DIR, string.Format("{0}_{1}_{2}.txt", SETTING_COMMAND_HEADER, this.category, this.product));
-            return path;
+            return Path.Combine(SETTING_DIR, string.Format("{0}_{1}_{2}.txt", SETTING_COMMAND_HEADER, this.category, this.product));
         }
 
         /// <summary>
@@ -482,9 +476,8 @@ namespace MobiServer.Devices.IR.Control
         public static Hashtable LoadIRControlAll()
         {
             Hashtable h = new Hashtable();
-            string dirpath = SETTING_DIR;
 
-            string[] files = Directory.GetFiles(dirpath);
+            string[] files = Directory.GetFiles(SETTING_DIR);
 
             foreach (string file in files)
             {
@@ -584,8 +577,7 @@ namespace MobiServer.Devices.IR.Control
 
         private static string GetLabel(string category, string product)
         {
-            string label = string.Format("{0}:{1}", category, product);
-            return label;
+            return string.Format("{0}:{1}", category, product);
         }
 
         public bool CheckAddress(string category, string product)
